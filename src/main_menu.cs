@@ -134,7 +134,6 @@ public class main_menu : MonoBehaviour
 	}
 	void Start ()
 	{
-		show_Banner();
 		store_script = gameObject.GetComponent<store>();
 		// The first run seeds progress at 1, so level 1 and mission 0 start open.
 		if(!PlayerPrefs.HasKey("levels_unlocked"))
@@ -143,6 +142,7 @@ public class main_menu : MonoBehaviour
 		levels_unlocked = PlayerPrefs.GetInt("levels_unlocked");
 		if(GameObject.FindGameObjectWithTag("ads_obj")!=null)
 		{ads_obj = GameObject.FindGameObjectWithTag("ads_obj");}
+		show_Banner();
 		if(GameObject.FindGameObjectWithTag("ana_obj")!=null)
 		{
 			ana_script = GameObject.FindGameObjectWithTag("ana_obj").GetComponent<GoogleAnalyticsV3>();
