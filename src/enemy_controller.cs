@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class enemy_controller : MonoBehaviour
+{
+	public void die_viaBarel ()
+	{
+		Destroy(gameObject);
+	}
+}
