@@ -84,7 +84,7 @@ public static class Host
 				Loop.escape = true;
 				break;
 			case "wait":
-				frames = Math.Max(1, (int)MathF.Round(F(1) / Loop.step));
+				frames = Math.Max(1, Loop.Frames(F(1)));
 				break;
 			case "enemy":
 				var enemy = new GameObject("enemy", "enemy_soldier");

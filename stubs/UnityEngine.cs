@@ -257,7 +257,7 @@ namespace UnityEngine
 		internal static List<IEnumerator> coroutines = new();
 		internal static List<(int due, GameObject obj)> ends = new();
 
-		internal static int Frames(float seconds) => (int)MathF.Round(seconds / step);
+		public static int Frames(float seconds) => (int)MathF.Round(seconds / step);
 
 		public static void Reset()
 		{
