@@ -481,7 +481,7 @@ public class main_menu : MonoBehaviour
 			// existing counts in place.
 			if(!PlayerPrefs.HasKey("shield_"+i.ToString()))
 			{PlayerPrefs.SetInt("shield_"+i.ToString(),0);}
-			shield_count_array[i] = 1;
+			shield_count_array[i] = PlayerPrefs.GetInt("shield_"+i.ToString());
 		}
 	}
 	/// <summary>
