@@ -208,7 +208,7 @@ public class main_menu : MonoBehaviour
 	{
 		if(is_loading)
 		{
-			GUI.Label(new Rect((float)(Screen.width / 2 - 20), (float)(Screen.height / 2 - 20), 0f, 0f), "Loading...", this.skin.customStyles[3]);
+			GUI.Label(new Rect(Screen.width / 2 - 20, Screen.height / 2 - 20, 0f, 0f), "Loading...", skin.customStyles[3]);
 			skin.customStyles[3].fontSize = 52;
 		}
 		else
@@ -220,8 +220,8 @@ public class main_menu : MonoBehaviour
 
 			// All Rects are laid out for 1280x800 and scaled by this matrix. On a 1920x1080 screen
 			// rx is 1.5 and ry is 1.35, so aspect is not preserved.
-			rx = (float)Screen.width/native_width;
-			ry = (float)Screen.height/native_height;
+			rx = Screen.width/native_width;
+			ry = Screen.height/native_height;
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero,Quaternion.identity,new Vector3(rx,ry,1));
 			// The main screen draws only when no overlay panel flag is set.
 			if(!is_level_selection && !is_quit_dia && !is_mission_selection && !is_store_prompt&& !is_setting)
