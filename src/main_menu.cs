@@ -226,7 +226,7 @@ public class main_menu : MonoBehaviour
 			// The main screen draws only when no overlay panel flag is set.
 			if(!is_level_selection && !is_quit_dia && !is_mission_selection && !is_store_prompt&& !is_setting)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 				GUI.DrawTexture(down_barR,down_bar);
 				GUI.DrawTexture(header_barR,header_bar);
 				GUI.DrawTexture(title_R,title);
@@ -262,7 +262,7 @@ public class main_menu : MonoBehaviour
 			}
 			if(is_setting)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 				GUI.DrawTexture(settings_bgR,settings_bg);
 				if(GUI.Button(soundR,"",sound_btn))
 				{
@@ -336,7 +336,7 @@ public class main_menu : MonoBehaviour
 			//***MISSION SELECTION****
 			if(is_mission_selection)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),mission_selection_bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),mission_selection_bg);
 				GUI.DrawTexture(header_texture_levelR,header_texture_level);
 				GUI.DrawTexture(down_texture_levelR,down_texture_level);
 				// mission_selection_btn must have at least as many styles as
@@ -374,7 +374,7 @@ public class main_menu : MonoBehaviour
 			//******LEVEL SELECTION******
 			if(is_level_selection)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),level_selection_bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),level_selection_bg);
 				GUI.DrawTexture(header_texture_levelR,header_texture_level);
 				GUI.DrawTexture(down_texture_levelR,down_texture_level);
 				// Levels are numbered globally, ten per mission: selected_mission 2 gives m from
@@ -410,7 +410,7 @@ public class main_menu : MonoBehaviour
 			}
 			if(is_shield_selection)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 				// shield_btnR and shield_btn need one entry per shield type (max_type_of_shields,
 				// 5).
 				for(int i = 0;i<shield_count_array.Length;i++)
@@ -453,7 +453,7 @@ public class main_menu : MonoBehaviour
 			}
 			if(is_store_prompt)
 			{
-				GUI.DrawTexture(new Rect(0,0,1280,800),bg);
+				GUI.DrawTexture(new Rect(0,0,native_width,native_height),bg);
 				GUI.DrawTexture(store_prompt_bgR,store_propmt_bg);
 				if(GUI.Button(yes_btnR,"",yes_btn))
 				{Camera.main.SendMessage("Click");
