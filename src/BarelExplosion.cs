@@ -9,7 +9,7 @@ public class BarelExplosion : MonoBehaviour {
 	}
 
 	void Start () {
-		GameObject clone = Instantiate(ref_explosion,gameObject.transform.position,Quaternion.identity) as GameObject;
+		Instantiate(ref_explosion,gameObject.transform.position,Quaternion.identity);
 		// Blast radius is 15 world units, measured from the barrel's position.
 		Collider[] colliders = Physics.OverlapSphere(transform.position,15);
 		foreach (Collider hit in colliders){
